@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class Retry : MonoBehaviour
+{
+    public void RetryGame()
+    {
+        SceneManager.LoadScene("GameScene");
+    }
+}
