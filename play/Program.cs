@@ -146,11 +146,8 @@ public static class Program
             Set(stone, "gameManager", gameManager);
             Set(stone, "stonePrefab", Engine.Prefab("stone" + i));
             Set(oni, "Stone" + i, stone);
-        }
-        for (int i = 1; i <= 5; i++)
-        {
             Component kid = Add("Kid" + i, "kid" + i);
-            Set(kid, "stoneScript", typeof(Oni).GetField("Stone" + i).GetValue(oni));
+            Set(kid, "stoneScript", stone);
             Set(kid, "gameManager", gameManager);
             Set(kid, "kid1", kid.gameObject.AddComponent<SpriteRenderer>().sprite = Art("kid1"));
             Set(kid, "kid2", Art("kid2"));

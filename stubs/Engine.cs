@@ -51,10 +51,11 @@ namespace UnityEngine
 
         internal static void Clear()
         {
-            foreach (GameObject obj in objects.ToList())
+            foreach (GameObject obj in objects)
             {
-                Remove(obj);
+                obj.destroyed = true;
             }
+            objects.Clear();
             started.Clear();
             routines.Clear();
         }

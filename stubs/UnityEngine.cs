@@ -10,14 +10,11 @@ namespace UnityEngine
     {
         public string name;
 
+        // 代役のプレハブは名前だけの GameObject なので、名前と表示状態を写す
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
             GameObject copy = new GameObject(original.name);
             copy.transform.position = position;
-            foreach (Component component in original.components.Where(c => !(c is Transform)))
-            {
-                copy.components.Add(component.CopyTo(copy));
-            }
             copy.SetActive(original.activeSelf);
             return copy;
         }
@@ -92,13 +89,6 @@ namespace UnityEngine
         public T GetComponent<T>() where T : Component
         {
             return gameObject.GetComponent<T>();
-        }
-
-        internal Component CopyTo(GameObject owner)
-        {
-            Component copy = (Component)MemberwiseClone();
-            copy.gameObject = owner;
-            return copy;
         }
     }
 
